@@ -1,0 +1,22 @@
+using UnityEngine;
+
+[System.Serializable]
+public class TimedDestroy : MonoBehaviour
+{
+	public 	 	float 	timeOut 											= 1.0f;
+	public 	 	bool 	detachChildren 										= true;
+
+	public void Awake ()
+	{
+		Invoke("DestroyNow", timeOut);
+	}
+
+	public void DestroyNow ()
+	{
+		if (detachChildren)
+		{
+			transform.DetachChildren();
+		}
+		DestroyObject(gameObject);
+	}
+}
