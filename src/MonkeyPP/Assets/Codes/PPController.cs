@@ -19,7 +19,7 @@ public class PPController : MonoBehaviour
 	
 	void Update ()
 	{
-		if(Input.GetMouseButtonUp(0))
+		if(Input.GetMouseButtonDown(0))
 		{
 			ray													= Camera.main.ScreenPointToRay(Input.mousePosition); 
 			if (Physics.Raycast(ray, out rayCastHit))
