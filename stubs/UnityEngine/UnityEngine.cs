@@ -306,6 +306,8 @@ namespace UnityEngine
 		public	float	y;
 		public	float	z;
 
+		public	static	readonly	Vector3	zero					= new Vector3(0, 0, 0);
+
 		public Vector3 (float x, float y, float z)
 		{
 			this.x													= x;

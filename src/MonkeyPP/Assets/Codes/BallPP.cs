@@ -84,8 +84,8 @@ public class BallPP : MonoBehaviour
 		InvokeRepeating("AccelerateOnYAxis", 7, 0.2f);
 		InvokeRepeating("AccelerateBall", 8, 0.2f);
 		InvokeRepeating("SaveHighScore", 20, 30f);
-		rigidbody.velocity = new Vector3(0, 0, 0);
-		rigidbody.transform.position = new Vector3(0, 0, 0);
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.transform.position = Vector3.zero;
 		yield return new WaitForSeconds(0.2f);
 		speededUpText.transform.position = new Vector3(0, speededUpText.transform.position.y, speededUpText.transform.position.z);
 		yield return new WaitForSeconds(1f);
@@ -113,8 +113,8 @@ public class BallPP : MonoBehaviour
 	
 	public virtual IEnumerator AddForceToBall()
 	{
-		rigidbody.velocity = new Vector3(0, 0, 0);
-		rigidbody.transform.position = new Vector3(0, 0, 0);
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.transform.position = Vector3.zero;
 		yield return new WaitForSeconds(2f);
 		rigidbody.velocity = new Vector3(xVelocity, yVelocity, 0);
 	}
@@ -361,7 +361,7 @@ public class BallPP : MonoBehaviour
 			PlayerPrefs.SetInt("highScorePP", scoreUser);
 		}
 		PlayerPrefs.SetInt("gameScorePP", scoreUser);
-		rigidbody.velocity = new Vector3(0, 0, 0);
+		rigidbody.velocity = Vector3.zero;
 		yield return new WaitForSeconds(2f);
 		Application.LoadLevel("PPGameOver");
 	}
