@@ -420,14 +420,12 @@ public class BallPP : MonoBehaviour
 	
 	public virtual void AccelerateOnYAxis()
 	{
-		float newYVel;
-		Vector3 newCBallVel;
+		Vector3 newBallVel;
 		if (rigidbody.velocity.y > -4 && rigidbody.velocity.y < 4)
 		{
-			newYVel = rigidbody.velocity.y * 1.05f;
-			newCBallVel = rigidbody.velocity;
-			newCBallVel.y = newYVel;
-			rigidbody.velocity = newCBallVel;
+			newBallVel = rigidbody.velocity;
+			newBallVel.y = rigidbody.velocity.y * 1.05f;
+			rigidbody.velocity = newBallVel;
 		}
 	}
 	
