@@ -436,8 +436,4 @@ public class BallPP : MonoBehaviour
 			rigidbody.velocity = rigidbody.velocity * 1.05f;
 		}
 	}
-	
-	public virtual void Main()
-	{
-	}
 }
