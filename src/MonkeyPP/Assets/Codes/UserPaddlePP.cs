@@ -3,14 +3,9 @@ using UnityEngine;
 [System.Serializable]
 public class UserPaddlePP : MonoBehaviour
 {
-	public float 		rotationSpeed;
+	public float 		rotationSpeed							= 100;
 	private Ray			ray;
 	private RaycastHit	rayCastHit;
-
-	public UserPaddlePP ()
-	{
-		rotationSpeed											= 100;
-	}
 
 	void Update ()
 	{		
