@@ -24,18 +24,16 @@ public class PaddleComp : MonoBehaviour
 		
 		if (target.position.y < 8.8f && ball.rigidbody.velocity.y > 0)
 		{
-			float smoothedX												= Mathf.SmoothDamp(thisTransform.position.x, target.position.x, ref velocity.x, paddleSmoothTime);
 			position													= thisTransform.position;
-			position.x													= smoothedX;
+			position.x													= Mathf.SmoothDamp(thisTransform.position.x, target.position.x, ref velocity.x, paddleSmoothTime);
 			thisTransform.position										= position;
 			return;
 		}
 		
 		if (target.position.y < 8.8f && ball.rigidbody.velocity.y < 0 || target.position.x == 0)
 		{
-			float centerX												= Mathf.MoveTowards(	this.transform.position.x, 0, 	speed*Time.deltaTime);
 			position													= thisTransform.position;
-			position.x													= centerX;
+			position.x													= Mathf.MoveTowards(thisTransform.position.x, 0, speed*Time.deltaTime);
 			thisTransform.position										= position;
 			return;
 		}
@@ -43,9 +41,8 @@ public class PaddleComp : MonoBehaviour
 		if(!(target.position.y > 8.8f) && target.position.y != 8.8f)
 			return;
 			
-		float sideX														= Mathf.MoveTowards(	this.transform.position.x, -9.0f, speed*Time.deltaTime);
 		position														= thisTransform.position;
-		position.x														= sideX;
+		position.x														= Mathf.MoveTowards(thisTransform.position.x, -9.0f, speed*Time.deltaTime);
 		thisTransform.position											= position;
 	}
 }
