@@ -38,7 +38,7 @@ public class PaddleComp : MonoBehaviour
 			return;
 		}
 				
-		if(!(target.position.y > 8.8f) && target.position.y != 8.8f)
+		if (target.position.y < 8.8f)
 			return;
 			
 		position														= thisTransform.position;
