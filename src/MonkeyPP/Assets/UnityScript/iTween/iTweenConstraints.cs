@@ -1,9 +1,7 @@
 using System;
-using UnityEngine;
-using System.Runtime.CompilerServices;
 
 [Serializable]
-public enum ConstraintAxis : int
+public enum ConstraintAxis
 {
 	X,
 	Y,

@@ -1,9 +1,7 @@
 using System;
-using UnityEngine;
-using System.Runtime.CompilerServices;
 
 [Serializable]
-public enum ControlState : int
+public enum ControlState
 {
     WaitingForFirstTouch,
     WaitingForSecondTouch,
